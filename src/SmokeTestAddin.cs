@@ -69,6 +69,7 @@ namespace com.privino.reflector {
 			// A fresh delegate still removes the handler added in Load, because delegates compare
 			// equal by target and method.
 			assemblyBrowser.ActiveItemChanged -= new EventHandler (assemblyBrowser_ActiveItemChanged);
+			windowManager.Windows.Remove ("SmokeTest");
 		}
 		#endregion
 	}

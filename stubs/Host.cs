@@ -38,7 +38,7 @@ namespace Reflector {
 	/// <summary>
 	/// Lists its assemblies' types, loads the add-ins among them and docks their windows.
 	/// </summary>
-	public class Host : Form, IServiceProvider, IAssemblyBrowser, IAssemblyManager, ICommandBarManager, IWindowManager {
+	public class Host : Form, IServiceProvider, IAssemblyBrowser, IAssemblyManager, IWindowManager {
 		public ListBox Browser = new ListBox ();
 		public event EventHandler ActiveItemChanged = delegate { };
 
@@ -59,7 +59,7 @@ namespace Reflector {
 		}
 
 		public new object GetService (Type t) {
-			return t.IsInterface && t.IsInstanceOfType (this) ? this : null;
+			return t.IsInstanceOfType (this) ? this : null;
 		}
 
 		public object ActiveItem { get { return Browser.SelectedItem; } }
@@ -73,6 +73,10 @@ namespace Reflector {
 			content.Dock = DockStyle.Fill;
 			box.Controls.Add (content);
 			Controls.Add (box);
+		}
+
+		public void Remove (string identifier) {
+			Controls.RemoveByKey (identifier);
 		}
 
 		public Control this [string identifier] { get { return Controls [identifier]; } }

@@ -24,11 +24,11 @@ class Tests {
 		var grid = (PropertyGrid)window.Controls [0];
 		Func<string, bool> select = name => (host.Browser.SelectedIndex = host.Browser.FindStringExact (name)) >= 0;
 		Check (select ("System.Text.StringBuilder") && window.Visible && grid.SelectedObject is System.Text.StringBuilder);
-		Check (select ("System.Collections.Generic.Dictionary`2+KeyCollection") && !window.Visible);
-		Check (select ("System.IO.StreamReader") && window.Visible && grid.SelectedObject is MissingMethodException);
+		Check (select ("System.TimeZoneInfo+AdjustmentRule") && !window.Visible);
+		Check (select ("System.String") && window.Visible && grid.SelectedObject is MissingMethodException);
 		Check (select ("System.ICloneable") && !window.Visible);
 		addin.Unload ();
-		Check (select ("System.Object") && !window.Visible);
+		Check (select ("System.Object") && window.Parent == null);
 		Console.WriteLine (passed + " passed, " + failed + " failed");
 		Environment.Exit (failed);
 	}
