@@ -36,7 +36,7 @@ namespace com.privino.reflector {
 			return !declaration.Interface && !declaration.ValueType;
 		}
 		
-		private Type IsSmokeTestableItem (object active_item) {
+		private Type GetSmokeTestableType (object active_item) {
 			var declaration = active_item as ITypeDeclaration;
 			if (declaration != null && IsSmokeTestableDeclaration (declaration)) {
 				var mgr = GetService <IAssemblyManager> ();
@@ -56,7 +56,7 @@ namespace com.privino.reflector {
 		/// Anything not resolvable to a loaded class hides the panel.
 		/// </summary>
 		private void assemblyBrowser_ActiveItemChanged (object sender, EventArgs e) {
-			var t = IsSmokeTestableItem (assemblyBrowser.ActiveItem);
+			var t = GetSmokeTestableType (assemblyBrowser.ActiveItem);
 			if (t != null) {
 				smoketest_control.InitializeType (t);
 				// The "SmokeTest" key must match the one registered in Load.
